@@ -1,0 +1,3 @@
+public enum LeftRight {
+	Left = -1, Center = 0, Right = 1
+}

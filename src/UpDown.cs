@@ -1,0 +1,3 @@
+public enum UpDown {
+	Down = -1, Center = 0, Up = 1
+}
