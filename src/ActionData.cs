@@ -73,7 +73,7 @@ public class ActionData
 		action_list.Add(actionInfoCallFunc);
 	}
 
-	public void addDelayTime(float t_due_time, Action t_func)
+	public void addDelayTime(float t_due_time, Action t_func = null)
 	{
 		ActionInfoDelayTime actionInfoDelayTime = new ActionInfoDelayTime();
 		actionInfoDelayTime.due_time = t_due_time;
@@ -106,7 +106,7 @@ public class ActionData
 		actionInfoFallFromTo.to_vec = t_to;
 		actionInfoFallFromTo.m_type = 5;
 		action_list.Add(actionInfoFallFromTo);
-		return ActionFallFromTo.checkEndTime(actionInfoFallFromTo.from_vec, actionInfoFallFromTo.to_vec);
+		return ActionVecFallFromTo.checkEndTime(actionInfoFallFromTo.from_vec, actionInfoFallFromTo.to_vec);
 	}
 
 	public void addFadeFromTo(Image t_target, float t_due_time, Color t_from, Color t_to, ActionBase.TimeFuncType t_time_type = ActionBase.TimeFuncType.kDefault)
@@ -329,7 +329,7 @@ public class ActionData
 				ActionInfoFallFromTo t_info = (ActionInfoFallFromTo)action_list[num];
 				Action<float> action_move = delegate(float t_start_time)
 				{
-					ActionFallFromTo actionFallFromTo = new ActionFallFromTo();
+					ActionVecFallFromTo actionFallFromTo = new ActionVecFallFromTo();
 					acting_objs.Add(actionFallFromTo);
 					actionFallFromTo.setInfo(t_info.target_obj, t_info.from_vec, t_info.to_vec, delegate(float tt_start_time)
 					{

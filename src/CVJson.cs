@@ -303,15 +303,14 @@ public class CVJson
 		get{ return this; }
 		set
 		{
-			this.JsonType = value.JsonType;
 			// The containers are shared, not copied, so later changes through either node show in
-			// both. The last setter call wins the type, so the copy always ends as kString; the
-			// first line's type is overwritten.
+			// both.
 			this._dictionary = value.ToDictionary;
 			this._list = value.ToList;
 			this.ToLong = value.ToLong;
 			this.ToDouble = value.ToDouble;
 			this.ToString = value.ToString;
+			this.JsonType = value.JsonType;
 		}
 	}
 

@@ -52,7 +52,7 @@ public class DataController
     /// User files live under persistentDataPath. Other files are read as TextAssets through
     /// Resources. Both kinds share one cache, keyed only by file name.
     /// </summary>
-    public static CVJson loadFileToJson(string tFilename, bool tIsUserFile, bool tUseCache = true, bool tIsEncrypted = true)
+    public static CVJson loadFileToJson(string tFilename, bool tIsUserFile = true, bool tUseCache = true, bool tIsEncrypted = true)
     {
         DataController uDataController = getInstance();
 

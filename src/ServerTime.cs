@@ -25,7 +25,7 @@ public class ServerTime : MonoBehaviour {
     float _willAddTime;
     bool _isPaused;
     
-    string url = "http://time-server.example";
+    public string url = "http://time-server.example";
     static Dictionary<string, long> _afterSaveFiles = new Dictionary<string, long>();
 
     void Awake() {
@@ -122,7 +122,7 @@ public class ServerTime : MonoBehaviour {
                 }
             }
             foreach (string tFilename in tHash) {
-                DataController.saveJsonToFile(DataController.loadFileToJson(tFilename), tFilename);
+                DataController.saveJsonToFile(DataController.loadFileToJson(tFilename), tFilename, true);
                 _afterSaveFiles.Remove(tFilename);
             }
         }
@@ -152,7 +152,7 @@ public class ServerTime : MonoBehaviour {
     }
     void saveFiles() {
         foreach (KeyValuePair<string, long> pair in _afterSaveFiles) {
-            DataController.saveJsonToFile(DataController.loadFileToJson(pair.Key), pair.Key);
+            DataController.saveJsonToFile(DataController.loadFileToJson(pair.Key), pair.Key, true);
         }
         _afterSaveFiles.Clear();
         _timeData[CET.kOutTime].ToLong = _serverTimeSec;
