@@ -460,7 +460,7 @@ public class SceneJobsTests
 		World.Run(1.1f);
 		Assert.Matches("^00:(27|28)$", tScene.uAdsRestTime.text);
 		World.UserData[CET.kAdsViewTime].ToLong = DateTime.Now.AddMinutes(-3).Ticks;
-		World.Run(1.1f);
+		tScene.checkAdsRestTime();
 		Assert.False(tScene.uAdsRestTime.gameObject.activeSelf);
 	}
 
