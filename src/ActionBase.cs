@@ -50,7 +50,6 @@ public abstract class ActionBase
 		}
 		time_value = tStartTime;
 		_isActing = true;
-		apply(time_func(time_value) / end_time);
 	}
 
 	protected void tick(float tDeltaTime)

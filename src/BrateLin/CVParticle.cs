@@ -79,8 +79,8 @@ namespace BrateLin
 			    _ingEmitTime += deltaTime;
 			    // A loop rather than an if so a long frame catches up on all missed emissions;
 			    // e.g. term 0.1 and a 0.35 s frame emit three turns and carry 0.05 s. A term of
-			    // zero or less never exits.
-			    while (_ingEmitTime >= uEmitTerm)
+			    // zero or less never exits; a finite turn count stops emitting once reached.
+			    while (_ingEmitTime >= uEmitTerm && (uEmitTurnCount < 0 || _ingEmitTurnCount < uEmitTurnCount))
 			    {
 				    _ingEmitTime -= uEmitTerm;
 				    _ingEmitTurnCount ++;
