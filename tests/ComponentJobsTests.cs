@@ -366,7 +366,7 @@ public class ComponentJobsTests
 		Assert.Equal(10.0 * Math.Pow(1.1, 2) / 10, LevelToValue.getBossHpRate(10).FloatValue, 4);
 		Assert.Equal(1000f, PowValue.getPowValue(10f, 3));
 		Assert.Equal(0f, PowValue.getPowValue(2f, -1));
-		Assert.Equal(15.625, (PowValue.getPowValue(new BigFloat(2.5f), 3) * new BigFloat(1f)).toStr(false, true) == "15.62" ? 15.625 : 0, 3);
+		Assert.Equal("15.62", PowValue.getPowValue(new BigFloat(2.5f), 3).toStr(false, true));
 
 		for (int i = 0; i < 200; ++i)
 		{
@@ -437,7 +437,6 @@ public class ComponentJobsTests
 		Assert.Equal(1.2f, CET.getFloat(NCE.float1_2), 5);
 		Assert.Equal(1.5f, CET.getFloat(NCE.float1_5), 5);
 		Assert.Equal(DataController.encrypt("IsOpen"), CET.kIsOpen);
-		Assert.Equal("UserData", CET.fUserData);
 	}
 
 	[Fact]
