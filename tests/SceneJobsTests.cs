@@ -106,7 +106,7 @@ public class SceneJobsTests
 	public void J4_FirstStartOpensTheTutorialMenuOnce()
 	{
 		TestScene tScene = World.Fresh();
-		World.ClickStage(tScene, 2 - 1);
+		World.ClickStage(tScene, 1);
 		World.Run(0.5f);
 		tScene.uPopUpResult.onClickedStart();
 		PopUpOk tMenu = tScene.uPopUpResult.uTutorialMenu;
