@@ -498,6 +498,11 @@ public class ActionData
 		a_manager.onCoroutine();
 	}
 
+	public bool isPlay()
+	{
+		return acting_objs.Count > 0;
+	}
+
 	public void Update(float tDeltaTime, float tUnscaledDeltaTime)
 	{
 		// Only the newest running step is advanced; each step picks scaled or unscaled time

@@ -83,6 +83,15 @@ public class ActionManager : MonoBehaviour
 		return action_data_list.Count > 0;
 	}
 
+	/// <summary>
+	/// True while a sequence has a timed step running; false inside a sequence's closing call step,
+	/// where isActing is still true.
+	/// </summary>
+	public bool isPlay()
+	{
+		return action_data_list.Exists(tData => tData.isPlay());
+	}
+
 	public int getActingCount()
 	{
 		return action_data_list.Count;

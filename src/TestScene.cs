@@ -97,7 +97,7 @@ public class TestScene : MonoBehaviour, OnTouchCallBack
 			// minutes and seconds.
 			uAdsRestTime.text = ("00:" +(((int)((_userData[CET.kAdsViewTime].ToLong + 1200000000L) - System.DateTime.Now.Ticks) * 0.0000001f)).ToString("00"));
 			// Only one countdown chain at a time; starting another would tick twice per second.
-			if (!uAdsRestActionManager.isActing())
+			if (!uAdsRestActionManager.isPlay())
 			{
 				var action = uAdsRestActionManager.addAction();
 				action.addScaleFromTo(uAdsRestTime.gameObject, 0.5f, new UnityEngine.Vector3(1.25f, 1.25f, 1f), new UnityEngine.Vector3(1f, 1f, 1f), ActionBase.TimeFuncType.kDefault);

@@ -455,13 +455,18 @@ public class SceneJobsTests
 		tScene.checkAdsRestTime();
 		Assert.True(tScene.uAdsRestTime.gameObject.activeSelf);
 		Assert.Matches("^00:(29|30)$", tScene.uAdsRestTime.text);
-		// The countdown reads the clock: two seconds of it pass.
-		World.UserData[CET.kAdsViewTime].ToLong -= 20000000L;
-		World.Run(1.1f);
-		Assert.Matches("^00:(27|28)$", tScene.uAdsRestTime.text);
+		// The countdown reads the clock: two seconds of it pass before each tick, made by one chain.
+		for (int tTick = 1; tTick <= 3; tTick++)
+		{
+			World.UserData[CET.kAdsViewTime].ToLong -= 20000000L;
+			World.Run(tTick == 1 ? 1.1f : 1f);
+			Assert.Matches("^00:(" + (29 - 2 * tTick) + "|" + (30 - 2 * tTick) + ")$", tScene.uAdsRestTime.text);
+			Assert.Equal(1, tScene.uAdsRestActionManager.getActingCount());
+		}
 		World.UserData[CET.kAdsViewTime].ToLong = DateTime.Now.AddMinutes(-3).Ticks;
-		tScene.checkAdsRestTime();
+		World.Run(1f);
 		Assert.False(tScene.uAdsRestTime.gameObject.activeSelf);
+		Assert.False(tScene.uAdsRestActionManager.isActing());
 	}
 
 	[Fact]
