@@ -316,6 +316,8 @@ public class ComponentJobsTests
 			tEmitter.uParticlePrefab = tPrefab.GetComponent<SpriteRenderer>();
 			tEmitter.uEmitTurnCount = 2;
 			tEmitter.uEmitParticleCount = 3;
+			// Every particle lives uBaseLifeTime, 1 s, and fades over its second half.
+			tEmitter.uRandomLifeTime = 0f;
 		});
 		World.Run(0.25f);
 		Assert.Equal(6, tEmitter.transform.childCount);
@@ -325,7 +327,9 @@ public class ComponentJobsTests
 		World.Run(0.4f);
 		Assert.NotEqual(tPosition, tParticle.transform.localPosition);
 		Assert.NotEqual(tAngles, tParticle.transform.localEulerAngles);
-		World.Run(1f);
+		World.Run(0.3f);
+		Assert.InRange(tParticle.color.a, 0f, 0.9f);
+		World.Run(0.7f);
 		Assert.Equal(0, tEmitter.transform.childCount);
 		World.Run(World.Frame);
 		Assert.Null(UnityEngine.Object.FindObjectOfType<CVParticle>());
