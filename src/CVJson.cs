@@ -104,7 +104,8 @@ public class CVJson
 
 	/// <summary>
 	/// Parsing runs in order long, double, bool, and each later match overwrites the earlier type,
-	/// so "5" ends up kDouble, not kLong. Only text matching none of them is kept as a string.
+	/// so "5" ends up kDouble, not kLong. Numbers are read with the invariant culture, as JSON
+	/// writes them. Text matching none of them is kept as a string, except null, which stays kNone.
 	/// </summary>
 	public string ToAuto
 	{
@@ -119,7 +120,7 @@ public class CVJson
 			}
 
 			double tDouble;
-			if(double.TryParse(value, out tDouble))
+			if(double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out tDouble))
 			{
 				ToDouble = tDouble;
 			}
@@ -133,7 +134,7 @@ public class CVJson
 				ToBool = false;
 			}
 
-			if(JsonType == CVJsonType.kNone)
+			if(JsonType == CVJsonType.kNone && value != "null")
 			{
 				ToString = value;
 			}
@@ -259,7 +260,7 @@ public class CVJson
 			else if(JsonType == CVJsonType.kString)
 			{
                 float tFloat = 0.0f;
-				if(float.TryParse(ToString, out tFloat))
+				if(float.TryParse(ToString, NumberStyles.Float, CultureInfo.InvariantCulture, out tFloat))
 				{
 					return tFloat;
 				}
@@ -284,7 +285,7 @@ public class CVJson
 			else if(JsonType == CVJsonType.kString)
 			{
 				double tDouble = 0.0f;
-				if(double.TryParse(ToString, out tDouble))
+				if(double.TryParse(ToString, NumberStyles.Float, CultureInfo.InvariantCulture, out tDouble))
 				{
 					return tDouble;
 				}
@@ -329,8 +330,8 @@ public class CVJson
 	{
 		get
 		{
-			// The string is parsed before the type is forced to dictionary; the int indexer does
-			// it the other way round, so there a JSON string is never expanded.
+			// The string is parsed before the type is forced, so a node holding JSON text is
+			// expanded first.
 			stringToCVJson();
 			JsonType = CVJsonType.kDictionary;
 			if (_dictionary.ContainsKey(tKey) == false)
@@ -341,8 +342,8 @@ public class CVJson
 		}
 		set
 		{
-			JsonType = CVJsonType.kDictionary;
 			stringToCVJson();
+			JsonType = CVJsonType.kDictionary;
 			if (_dictionary.ContainsKey(tKey))
 			{
 				_dictionary[tKey] = value;
@@ -358,8 +359,8 @@ public class CVJson
 	{
 		get
 		{
-			JsonType = CVJsonType.kArray;
 			stringToCVJson();
+			JsonType = CVJsonType.kArray;
 			// Index == Count appends a new empty node, so arrays can be filled by writing one past
 			// the end; anything further returns null here but throws in the setter.
 			if (tIndex < 0 || tIndex > _list.Count)
@@ -374,8 +375,8 @@ public class CVJson
 		}
 		set
 		{
-			JsonType = CVJsonType.kArray;
 			stringToCVJson();
+			JsonType = CVJsonType.kArray;
 			if (tIndex < 0 || tIndex > _list.Count)
 			{
 				throw new Exception("index range over");
@@ -394,8 +395,8 @@ public class CVJson
 	// Methods
 	public void Add(string tKey, CVJson tCVJson)
 	{
-		JsonType = CVJsonType.kDictionary;
 		stringToCVJson();
+		JsonType = CVJsonType.kDictionary;
 		if (string.IsNullOrEmpty(tKey) == false)
 		{
 			if (_dictionary.ContainsKey(tKey))
@@ -417,8 +418,8 @@ public class CVJson
 
 	public void Add(CVJson tCVJson)
 	{
-		JsonType = CVJsonType.kArray;
 		stringToCVJson();
+		JsonType = CVJsonType.kArray;
 		_list.Add(tCVJson);
 	}
 
@@ -630,9 +631,8 @@ public class CVJson
 	public static CVJson Parse(string tJsonString)
 	{
 		// Hand-rolled scanner: characters collect in tTempString until a structural character
-		// decides whether it was a key (':') or a value (',', '}', ']'). Quoted text is not
-		// distinguished from bare text, so every value goes through ToAuto; "12" in quotes becomes
-		// a number.
+		// decides whether it was a key (':') or a value (',', '}', ']'). A quoted value stays a
+		// string; only bare values go through ToAuto, so "12" in quotes is not a number.
 		Stack<CVJson> tCVJsonStack = new Stack<CVJson>();
 		CVJson tWorkCVJson = null;
 		int i = 0;
@@ -640,6 +640,7 @@ public class CVJson
 		string tTempKey = string.Empty;
 		bool isChar = false;
 		bool isKakko = false;
+		bool isQuoted = false;
 
 
 		for (; i < tJsonString.Length; i ++)
@@ -723,15 +724,16 @@ public class CVJson
 					tTempKey = tTempKey.Trim();
 					if (tWorkCVJson.JsonType == CVJsonType.kArray)
 					{
-						tWorkCVJson.Add(new CVJson(tTempString, true));
+						tWorkCVJson.Add(new CVJson(tTempString, isQuoted == false));
 					}
 					else if (tTempKey != string.Empty)
 					{
-						tWorkCVJson.Add(tTempKey, new CVJson(tTempString, true));
+						tWorkCVJson.Add(tTempKey, new CVJson(tTempString, isQuoted == false));
 					}
 				}
 				tTempKey = string.Empty;
 				tTempString = string.Empty;
+				isQuoted = false;
 				// After the root closes the stack is empty and tWorkCVJson keeps the root, which
 				// is what gets returned.
 				if (tCVJsonStack.Count > 0)
@@ -747,9 +749,11 @@ public class CVJson
 				}
 				tTempKey = tTempString;
 				tTempString = string.Empty;
+				isQuoted = false;
 				break;
 			case '"':
 				isKakko = !isKakko;
+				isQuoted = true;
 				break;
 			case ',':
 				if (isKakko)
@@ -761,15 +765,16 @@ public class CVJson
 				{
 					if (tWorkCVJson.JsonType == CVJsonType.kArray)
 					{
-						tWorkCVJson.Add(new CVJson(tTempString, true));
+						tWorkCVJson.Add(new CVJson(tTempString, isQuoted == false));
 					}
 					else if (tTempKey != string.Empty)
 					{
-						tWorkCVJson.Add(tTempKey, new CVJson(tTempString, true));
+						tWorkCVJson.Add(tTempKey, new CVJson(tTempString, isQuoted == false));
 					}
 				}
 				tTempKey = string.Empty;
 				tTempString = string.Empty;
+				isQuoted = false;
 				break;
 			case '\n':
 			case '\r':
@@ -869,8 +874,8 @@ public class CVJson
 		}
 		else if (JsonType == CVJsonType.kDouble || JsonType == CVJsonType.kFloat)
 		{
-			// Formatting follows the current culture, so a decimal comma can appear in the output.
-			tString = ToDouble.ToString();
+			// Always a decimal point, whatever the current culture.
+			tString = ToDouble.ToString(CultureInfo.InvariantCulture);
 		}
 		else if (JsonType == CVJsonType.kBool)
 		{

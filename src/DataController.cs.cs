@@ -89,7 +89,7 @@ public class DataController
                     uJson = CVJson.Parse(uJsonString);
                 }
 
-                uDataController._cachedData.Add(tFilename, uJson);
+                uDataController._cachedData[tFilename] = uJson;
                 uFileStream.Close();
 
                 return uDataController._cachedData[tFilename];
@@ -113,7 +113,7 @@ public class DataController
             }
 
             CVJson uJson = CVJson.Parse(uText);
-            uDataController._cachedData.Add(tFilename, uJson);
+            uDataController._cachedData[tFilename] = uJson;
 
             return uJson;
         }

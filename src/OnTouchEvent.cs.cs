@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -14,6 +15,7 @@ public class OnTouchEvent : MonoBehaviour
 
     int _ingDownCount = 0;
     int _maxIngDownCount = 1;
+    HashSet<int> _ingDownIds = new HashSet<int>();      // pointer ids of the accepted presses
 
     /// <summary>
     /// The flags are read only here, so they must be set before Awake, for example in the
@@ -60,6 +62,7 @@ public class OnTouchEvent : MonoBehaviour
         // Resets the press count, because a pointer-up that arrives while touch is off is ignored
         // and would leave the count raised.
         _ingDownCount = 0;
+        _ingDownIds.Clear();
     }
     
     public void touchOff()
@@ -91,6 +94,7 @@ public class OnTouchEvent : MonoBehaviour
         uOnTouchCallBackObject.onPointerDown(getTouchedPosition(uPointerData.position));
 
         _ingDownCount++;
+        _ingDownIds.Add(uPointerData.pointerId);
     }
 
     public void drag(BaseEventData tEventData)
@@ -100,8 +104,8 @@ public class OnTouchEvent : MonoBehaviour
             return;
         }
 
-        // Drags are forwarded only while at least one accepted press is held.
-        if (_ingDownCount <= 0)
+        // Drags are forwarded only for an accepted press that is still held.
+        if (_ingDownIds.Contains(((PointerEventData)tEventData).pointerId) == false)
         {
             return;
         }
@@ -118,7 +122,7 @@ public class OnTouchEvent : MonoBehaviour
             return;
         }
 
-        if (_ingDownCount <= 0)
+        if (_ingDownIds.Remove(((PointerEventData)tEventData).pointerId) == false)
         {
             return;
         }

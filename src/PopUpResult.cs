@@ -632,7 +632,8 @@ public class PopUpResult : MonoBehaviour
     {
         if (Social.localUser.authenticated == true)
         {
-            long tNewScore = _userData[_stageNo.ToString("0")][CET.kBestScore].ToLong;
+            string tStageKey = _stageNo.ToString("0");
+            long tNewScore = _userData[tStageKey][CET.kBestScore].ToLong;
 
             // The saved score is updated only on success. On failure, nothing is stored or opened,
             // and the next tap reports the score again.
@@ -640,7 +641,7 @@ public class PopUpResult : MonoBehaviour
             {
                 if (tIsSuccess == true)
                 {
-                    _userData[_stageNo.ToString("0")][CET.kSavedScore].ToLong = tNewScore;
+                    _userData[tStageKey][CET.kSavedScore].ToLong = tNewScore;
 
                     DataController.saveJsonToFile(_userData, "UserData");
                     showGoogleLeaderboard();

@@ -608,7 +608,7 @@ public class TestScene : MonoBehaviour, OnTouchCallBack
 		else
 		{
 			// Ignores drags whose press started during play.
-			if (_lastLines.Count <= 0)
+			if (_lastLines.Count <= 0 || _ingLine == null)
 			{
 				return;
 			}

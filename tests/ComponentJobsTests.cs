@@ -41,9 +41,11 @@ public class ComponentJobsTests
 		CVJson tRead = CVJson.Parse(DataController.decrypt(tFile));
 		Assert.Equal("ball", tRead["name"].ToString);
 		Assert.Equal(3, tRead["stars"].ToInt);
+		Assert.Equal(3, DataController.loadFileToJson(tName, true, false)["stars"].ToInt);
 
 		Resources.Add("Data/Stages", new TextAsset(DataController.encrypt("{\"count\":70}")));
 		Assert.Equal(70, DataController.loadFileToJson("Data/Stages", false)["count"].ToInt);
+		Assert.Equal(70, DataController.loadFileToJson("Data/Stages", false, false)["count"].ToInt);
 	}
 
 	[Fact]
@@ -66,6 +68,24 @@ public class ComponentJobsTests
 		Assert.Equal(12L, tString.ToLong);
 		Assert.False(new CVJson("True").ToBool);
 
+		string tQuoted = "{\"n\":\"007\",\"b\":\"true\",\"z\":null}";
+		Assert.Equal(tQuoted, CVJson.Parse(tQuoted).ToJsonString());
+		var tCulture = System.Globalization.CultureInfo.CurrentCulture;
+		var tComma = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.InvariantCulture.Clone();
+		tComma.NumberFormat.NumberDecimalSeparator = ",";
+		tComma.NumberFormat.NumberGroupSeparator = ".";
+		System.Globalization.CultureInfo.CurrentCulture = tComma;
+		try
+		{
+			Assert.Equal(2.5, CVJson.Parse("[2.5]")[0].ToDouble);
+			Assert.Equal("[2.5]", new CVJson(CVJsonType.kArray) { [0] = new CVJson(2.5) }.ToJsonString());
+			Assert.Equal(2.5f, new CVJson("2.5").ToFloat);
+		}
+		finally
+		{
+			System.Globalization.CultureInfo.CurrentCulture = tCulture;
+		}
+
 		tJson.setBigFloat("gold", new BigFloat(1.5f, 40));
 		tJson.addBigFloat("gold", new BigFloat(5f, 39));
 		Assert.True(tJson.getBigFloat("gold") == new BigFloat(2f, 40));
@@ -84,6 +104,10 @@ public class ComponentJobsTests
 
 		var tLazy = new CVJson("{\"k\":5}");
 		Assert.Equal(5, tLazy["k"].ToInt);
+		tLazy = new CVJson("{\"k\":5}");
+		tLazy.Add("j", new CVJson(1));
+		Assert.Equal(2, tLazy.Count);
+		Assert.Equal(2, new CVJson("[1,2]")[1].ToInt);
 	}
 
 	[Fact]

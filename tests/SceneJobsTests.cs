@@ -165,16 +165,20 @@ public class SceneJobsTests
 	}
 
 	[Fact]
-	public void J5_ASecondFingerDownIsIgnoredWhileOneIsHeld()
+	public void J5_ASecondFingerIsIgnoredWhileOneIsHeld()
 	{
 		TestScene tScene = World.Fresh(s => s[CET.kTutorialMenu].ToBool = true);
 		tScene.enterStage(2);
 		tScene.uPopUpResult.onClickedStart();
 		World.Touch(tScene, "down", 0f, 0f);
-		World.Touch(tScene, "down", 500f, 500f);
-		World.Touch(tScene, "up", 10f, 0f);
-		World.Touch(tScene, "up", 510f, 500f);
-		Assert.Single(World.Active<LineLength>(tScene.uObjectsContainer));
+		World.Touch(tScene, "down", 500f, 500f, 1);
+		World.Touch(tScene, "drag", 600f, 500f, 1);
+		World.Touch(tScene, "up", 610f, 500f, 1);
+		World.Touch(tScene, "drag", 10f, 0f);
+		World.Touch(tScene, "drag", 20f, 0f);
+		World.Touch(tScene, "up", 30f, 0f);
+		World.Touch(tScene, "up", 40f, 0f);
+		Assert.Equal(3, World.Active<LineLength>(tScene.uObjectsContainer).Count);
 	}
 
 	[Fact]

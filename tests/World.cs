@@ -95,10 +95,10 @@ public static class World
 		return tScene;
 	}
 
-	public static void Touch(TestScene tScene, string tKind, float x, float y)
+	public static void Touch(TestScene tScene, string tKind, float x, float y, int tPointerId = 0)
 	{
 		EventTrigger tTrigger = tScene.uTouch.GetComponent<EventTrigger>();
-		var tData = new PointerEventData { position = new Vector2(x, y) };
+		var tData = new PointerEventData { position = new Vector2(x, y), pointerId = tPointerId };
 		if (tKind == "down") tTrigger.OnPointerDown(tData);
 		else if (tKind == "drag") tTrigger.OnDrag(tData);
 		else tTrigger.OnPointerUp(tData);

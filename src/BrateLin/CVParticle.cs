@@ -107,6 +107,7 @@ namespace BrateLin
 
 
 			newPart.sortingLayerName = uSortingLayer;
+			newPart.sortingOrder = uSortingOrder;
 
 
 			// 位置等の設定

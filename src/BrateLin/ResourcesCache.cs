@@ -75,10 +75,9 @@ namespace BrateLin
                 int tLength = tSprites.Length;
                 for (int i = 0; i < tLength; ++i)
                 {
-                    // Add throws on a key already present, for example when the folder was loaded
-                    // before and the asked-for name was not in it, or when another path string
-                    // hashes to the same value.
-                    _spritesCache.Add((tPath1 + "/" + tSprites[i].name).GetHashCode(), tSprites[i]);
+                    // Overwrites a key already present, for example when the folder was loaded
+                    // before and the asked-for name was not in it.
+                    _spritesCache[(tPath1 + "/" + tSprites[i].name).GetHashCode()] = tSprites[i];
                 }
             }
             // Throws KeyNotFoundException when tPath2 names no sprite inside tPath1, even after

@@ -79,6 +79,7 @@ namespace UnityEngine
         public Sprite sprite;
         public Color color = Color.white;
         public string sortingLayerName = "Default";
+        public int sortingOrder;
     }
 
     public class Camera : Behaviour

@@ -74,6 +74,7 @@ namespace UnityEngine.EventSystems
     public class PointerEventData : BaseEventData
     {
         public Vector2 position;
+        public int pointerId;
     }
 
     public class EventTrigger : MonoBehaviour
