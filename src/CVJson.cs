@@ -103,8 +103,8 @@ public class CVJson
 
 
 	/// <summary>
-	/// Parsing runs in order long, double, bool, and each later match overwrites the earlier type,
-	/// so "5" ends up kDouble, not kLong. Numbers are read with the invariant culture, as JSON
+	/// Parsing runs in order long, double, bool; a whole number stays kLong, so large ticks keep
+	/// every digit, and other numbers become kDouble, read with the invariant culture as JSON
 	/// writes them. Text matching none of them is kept as a string, except null, which stays kNone.
 	/// </summary>
 	public string ToAuto
@@ -120,7 +120,7 @@ public class CVJson
 			}
 
 			double tDouble;
-			if(double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out tDouble))
+			if(JsonType == CVJsonType.kNone && double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out tDouble))
 			{
 				ToDouble = tDouble;
 			}

@@ -70,6 +70,7 @@ public class ComponentJobsTests
 
 		string tQuoted = "{\"n\":\"007\",\"b\":\"true\",\"z\":null}";
 		Assert.Equal(tQuoted, CVJson.Parse(tQuoted).ToJsonString());
+		Assert.Equal(638000000000000001L, CVJson.Parse("[638000000000000001]")[0].ToLong);
 		var tCulture = System.Globalization.CultureInfo.CurrentCulture;
 		var tComma = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.InvariantCulture.Clone();
 		tComma.NumberFormat.NumberDecimalSeparator = ",";
