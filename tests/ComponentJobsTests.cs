@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -71,11 +72,11 @@ public class ComponentJobsTests
 		string tQuoted = "{\"n\":\"007\",\"b\":\"true\",\"z\":null}";
 		Assert.Equal(tQuoted, CVJson.Parse(tQuoted).ToJsonString());
 		Assert.Equal(638000000000000001L, CVJson.Parse("[638000000000000001]")[0].ToLong);
-		var tCulture = System.Globalization.CultureInfo.CurrentCulture;
-		var tComma = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.InvariantCulture.Clone();
+		var tCulture = CultureInfo.CurrentCulture;
+		var tComma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
 		tComma.NumberFormat.NumberDecimalSeparator = ",";
 		tComma.NumberFormat.NumberGroupSeparator = ".";
-		System.Globalization.CultureInfo.CurrentCulture = tComma;
+		CultureInfo.CurrentCulture = tComma;
 		try
 		{
 			Assert.Equal(2.5, CVJson.Parse("[2.5]")[0].ToDouble);
@@ -84,7 +85,7 @@ public class ComponentJobsTests
 		}
 		finally
 		{
-			System.Globalization.CultureInfo.CurrentCulture = tCulture;
+			CultureInfo.CurrentCulture = tCulture;
 		}
 
 		tJson.setBigFloat("gold", new BigFloat(1.5f, 40));
