@@ -241,6 +241,8 @@ public class ActionData
 	/// </summary>
 	public void onAction()
 	{
+		// Steps still running from an earlier start would call indices of the rebuilt stack.
+		acting_objs.Clear();
 		action_stack.Clear();
 		action_stack.Add(delegate(float t_start_time)
 		{
