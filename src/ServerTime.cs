@@ -68,6 +68,7 @@ public class ServerTime : MonoBehaviour {
                 _failAction();
             }
         }
+        www.Dispose();
     }
 
     public static void setFailText(Text tFailText) {

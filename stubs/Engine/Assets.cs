@@ -111,7 +111,7 @@ namespace UnityEngine
     /// <summary>
     /// Does the HTTP GET at once; done when created.
     /// </summary>
-    public class WWW
+    public class WWW : IDisposable
     {
         static readonly HttpClient _client = new HttpClient { Timeout = TimeSpan.FromSeconds(3) };
 
@@ -129,5 +129,8 @@ namespace UnityEngine
                 error = e.Message;
             }
         }
+
+        /// <summary>Stand-in only: the answer is read in the constructor, so nothing is left to release.</summary>
+        public void Dispose() { }
     }
 }
