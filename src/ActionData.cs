@@ -250,15 +250,15 @@ public class ActionData
 			// runs even when nothing was queued.
 			a_manager.removeActionData(this);
 		});
-		for (int num = action_list.Count - 1; num >= 0; num--)
+		for (int i = action_list.Count - 1; i >= 0; i--)
 		{
 			// Captured per iteration: the entry at count - 1 is the step that comes after this
 			// one, because later steps were pushed first. Example: with steps A and B, B is pushed
 			// at index 1 and A at index 2; A calls index 1, B calls index 0.
 			int action_stack_count = action_stack.Count;
-			if (action_list[num].m_type == 1)
+			if (action_list[i].m_type == 1)
 			{
-				ActionInfoMoveFromTo t_info = (ActionInfoMoveFromTo)action_list[num];
+				ActionInfoMoveFromTo t_info = (ActionInfoMoveFromTo)action_list[i];
 				Action<float> action_move = delegate(float t_start_time)
 				{
 					ActionMoveFromTo actionMoveFromTo = new ActionMoveFromTo();
@@ -274,9 +274,9 @@ public class ActionData
 				};
 				action_stack.Add(action_move);
 			}
-			else if (action_list[num].m_type == 2)
+			else if (action_list[i].m_type == 2)
 			{
-				ActionInfoCallFunc t_info = (ActionInfoCallFunc)action_list[num];
+				ActionInfoCallFunc t_info = (ActionInfoCallFunc)action_list[i];
 				Action<float> action_call_func = delegate(float t_start_time)
 				{
 					if (t_info.call_func != null)
@@ -289,9 +289,9 @@ public class ActionData
 				};
 				action_stack.Add(action_call_func);
 			}
-			else if (action_list[num].m_type == 3)
+			else if (action_list[i].m_type == 3)
 			{
-				ActionInfoDelayTime t_info = (ActionInfoDelayTime)action_list[num];
+				ActionInfoDelayTime t_info = (ActionInfoDelayTime)action_list[i];
 				Action<float> action_delay_time = delegate(float t_start_time)
 				{
 					ActionDelayTime actionDelayTime = new ActionDelayTime();
@@ -310,9 +310,9 @@ public class ActionData
 				};
 				action_stack.Add(action_delay_time);
 			}
-			else if (action_list[num].m_type == 4)
+			else if (action_list[i].m_type == 4)
 			{
-				ActionInfoSwapFromTo t_info = (ActionInfoSwapFromTo)action_list[num];
+				ActionInfoSwapFromTo t_info = (ActionInfoSwapFromTo)action_list[i];
 				Action<float> action_move = delegate(float t_start_time)
 				{
 					ActionSwapFromTo actionSwapFromTo = new ActionSwapFromTo();
@@ -326,9 +326,9 @@ public class ActionData
 				};
 				action_stack.Add(action_move);
 			}
-			else if (action_list[num].m_type == 5)
+			else if (action_list[i].m_type == 5)
 			{
-				ActionInfoFallFromTo t_info = (ActionInfoFallFromTo)action_list[num];
+				ActionInfoFallFromTo t_info = (ActionInfoFallFromTo)action_list[i];
 				Action<float> action_move = delegate(float t_start_time)
 				{
 					ActionVecFallFromTo actionFallFromTo = new ActionVecFallFromTo();
@@ -342,9 +342,9 @@ public class ActionData
 				};
 				action_stack.Add(action_move);
 			}
-			else if (action_list[num].m_type == 6)
+			else if (action_list[i].m_type == 6)
 			{
-				ActionInfoFadeFromTo t_info = (ActionInfoFadeFromTo)action_list[num];
+				ActionInfoFadeFromTo t_info = (ActionInfoFadeFromTo)action_list[i];
 				Action<float> action_fade = delegate(float t_start_time)
 				{
 					ActionFadeFromTo actionFadeFromTo = new ActionFadeFromTo();
@@ -358,9 +358,9 @@ public class ActionData
 				};
 				action_stack.Add(action_fade);
 			}
-			else if (action_list[num].m_type == 7)
+			else if (action_list[i].m_type == 7)
 			{
-				ActionInfoMoveFromTo t_info = (ActionInfoMoveFromTo)action_list[num];
+				ActionInfoMoveFromTo t_info = (ActionInfoMoveFromTo)action_list[i];
 				Action<float> action_move = delegate(float t_start_time)
 				{
 					ActionScaleFromTo actionScaleFromTo = new ActionScaleFromTo();
@@ -374,9 +374,9 @@ public class ActionData
 				};
 				action_stack.Add(action_move);
 			}
-			else if (action_list[num].m_type == 8)
+			else if (action_list[i].m_type == 8)
 			{
-				ActionInfoRotateFromTo t_info = (ActionInfoRotateFromTo)action_list[num];
+				ActionInfoRotateFromTo t_info = (ActionInfoRotateFromTo)action_list[i];
 				Action<float> action_move = delegate(float t_start_time)
 				{
 					ActionRotateFromTo actionRotateFromTo = new ActionRotateFromTo();
@@ -390,9 +390,9 @@ public class ActionData
 				};
 				action_stack.Add(action_move);
 			}
-			else if (action_list[num].m_type == 9)
+			else if (action_list[i].m_type == 9)
 			{
-				ActionInfoSizeFromTo t_info = (ActionInfoSizeFromTo)action_list[num];
+				ActionInfoSizeFromTo t_info = (ActionInfoSizeFromTo)action_list[i];
 				Action<float> action_move = delegate(float t_start_time)
 				{
 					ActionSizeFromTo actionSizeFromTo = new ActionSizeFromTo();
@@ -406,9 +406,9 @@ public class ActionData
 				};
 				action_stack.Add(action_move);
 			}
-			else if (action_list[num].m_type == 10)
+			else if (action_list[i].m_type == 10)
 			{
-				ActionInfoBezierMove t_info = (ActionInfoBezierMove)action_list[num];
+				ActionInfoBezierMove t_info = (ActionInfoBezierMove)action_list[i];
 				Action<float> action_move = delegate(float t_start_time)
 				{
 					ActionBezierMove actionBezierMove = new ActionBezierMove();
@@ -422,9 +422,9 @@ public class ActionData
 				};
 				action_stack.Add(action_move);
 			}
-			else if (action_list[num].m_type == 11)
+			else if (action_list[i].m_type == 11)
 			{
-				ActionInfoVecFallFromTo t_info = (ActionInfoVecFallFromTo)action_list[num];
+				ActionInfoVecFallFromTo t_info = (ActionInfoVecFallFromTo)action_list[i];
 				Action<float> action_move = delegate(float t_start_time)
 				{
 					ActionVecFallFromTo actionVecFallFromTo = new ActionVecFallFromTo();
@@ -438,9 +438,9 @@ public class ActionData
 				};
 				action_stack.Add(action_move);
 			}
-			else if (action_list[num].m_type == 12)
+			else if (action_list[i].m_type == 12)
 			{
-				ActionInfoFadeFromToSpriteRenderer t_info = (ActionInfoFadeFromToSpriteRenderer)action_list[num];
+				ActionInfoFadeFromToSpriteRenderer t_info = (ActionInfoFadeFromToSpriteRenderer)action_list[i];
 				Action<float> action_fade = delegate(float t_start_time)
 				{
 					ActionFadeFromToSpriteRenderer actionFadeFromToSpriteRenderer = new ActionFadeFromToSpriteRenderer();
@@ -454,9 +454,9 @@ public class ActionData
 				};
 				action_stack.Add(action_fade);
 			}
-			else if (action_list[num].m_type == 13)
+			else if (action_list[i].m_type == 13)
 			{
-				ActionInfoFadeFromToText t_info = (ActionInfoFadeFromToText)action_list[num];
+				ActionInfoFadeFromToText t_info = (ActionInfoFadeFromToText)action_list[i];
 				Action<float> action_fade = delegate(float t_start_time)
 				{
 					ActionFadeFromToText actionFadeFromToText = new ActionFadeFromToText();
@@ -470,9 +470,9 @@ public class ActionData
 				};
 				action_stack.Add(action_fade);
 			}
-			else if (action_list[num].m_type == 14)
+			else if (action_list[i].m_type == 14)
 			{
-				ActionInfoGradationValue tInfo = (ActionInfoGradationValue)action_list[num];
+				ActionInfoGradationValue tInfo = (ActionInfoGradationValue)action_list[i];
 				Action<float> action_fade = delegate(float tStartTime)
 				{
 					ActionGradationValue tActionGradationValue = new ActionGradationValue();

@@ -29,9 +29,9 @@ public class ActionMoveFromTo : ActionBase
 		}
 		// The curve is sampled before and after advancing time; relative mode moves by the
 		// difference of the two.
-		float num = this.time_func.Invoke(this.time_value);
+		float before_eased_time = this.time_func(this.time_value);
 		this.time_value += tDeltaTime;
-		float num2 = this.time_func.Invoke(this.time_value);
+		float eased_time = this.time_func(this.time_value);
 		if (this.time_value >= this.end_time)
 		{
 			// Relative mode ends by translating the part left in mid_vec, so the total offset
@@ -64,22 +64,22 @@ public class ActionMoveFromTo : ActionBase
 		{
 			// Eased progress over duration. With end_time 2 and eased value 1, the target is
 			// halfway from from_vec to to_vec.
-			float num3 = num2 / this.end_time;
-			Vector3 localPosition = this.to_vec - this.from_vec;
-			localPosition *= num3;
+			float rate = eased_time / this.end_time;
+			Vector3 variance = this.to_vec - this.from_vec;
+			variance *= rate;
 			if (isLocalPosition)
 			{
-				target_obj.localPosition = from_vec + localPosition;
+				target_obj.localPosition = from_vec + variance;
 			}
 			else
 			{
-				target_obj.position = from_vec + localPosition;
+				target_obj.position = from_vec + variance;
 			}
 		}
 		else
 		{
-			float num3 = (num2 - num) / this.end_time;
-			Vector3 variance = (this.to_vec - this.from_vec) * num3;
+			float rate = (eased_time - before_eased_time) / this.end_time;
+			Vector3 variance = (this.to_vec - this.from_vec) * rate;
 			// mid_vec keeps the offset not yet applied, for the final frame.
 			mid_vec -= variance;
 			target_obj.Translate(variance);

@@ -34,12 +34,12 @@ public class ActionRotateFromTo : ActionBase
 		{
 			// Uses raw time, not time_func, so the time type set in setInfo has no effect on the
 			// rotation.
-			float num = this.time_value / this.end_time;
+			float rate = this.time_value / this.end_time;
 			// Angles are blended as plain vectors, so 350 to 10 turns back through 180 instead of
 			// 20 degrees forward.
-			Vector3 localEulerAngles = this.to_angle - from_angle;
-			localEulerAngles *= num;
-			target_obj.localEulerAngles = from_angle + localEulerAngles;
+			Vector3 variance = this.to_angle - from_angle;
+			variance *= rate;
+			target_obj.localEulerAngles = from_angle + variance;
 		}
 	}
 

@@ -22,7 +22,7 @@ public class ActionScaleFromTo : ActionBase
 		}
 		time_value += tDeltaTime;
 		// The curve is sampled after advancing, so the first frame already shows progress.
-		float num = time_func.Invoke(time_value);
+		float eased_time = time_func(time_value);
 		if (time_value >= end_time)
 		{
 			target_obj.localScale = to_scale;
@@ -36,12 +36,12 @@ public class ActionScaleFromTo : ActionBase
 		{
 			// Eased value over duration; e.g. from 1 to 2 with ratio 0.5 gives scale 1.5 on each
 			// axis.
-			float num2 = num / end_time;
-			Vector3 localScale = to_scale - from_scale;
-			localScale.x *= num2;
-			localScale.y *= num2;
-			localScale.z *= num2;
-			target_obj.localScale = from_scale + localScale;
+			float rate = eased_time / end_time;
+			Vector3 variance = to_scale - from_scale;
+			variance.x *= rate;
+			variance.y *= rate;
+			variance.z *= rate;
+			target_obj.localScale = from_scale + variance;
 		}
 	}
 

@@ -24,7 +24,7 @@ public class ActionSizeFromTo : ActionBase
 			return;
 		}
 		this.time_value += tDeltaTime;
-		float num = this.time_func.Invoke(this.time_value);
+		float eased_time = this.time_func(this.time_value);
 		if (this.time_value >= this.end_time)
 		{
 			this.target_trans.sizeDelta = this.to_size;
@@ -38,11 +38,11 @@ public class ActionSizeFromTo : ActionBase
 		{
 			// Eased value over duration; e.g. from (100,50) to (200,50) at ratio 0.25 gives
 			// (125,50).
-			float num2 = num / this.end_time;
-			Vector2 sizeDelta = this.to_size - this.from_size;
-			sizeDelta.x *= num2;
-			sizeDelta.y *= num2;
-			target_trans.sizeDelta = from_size + sizeDelta;
+			float rate = eased_time / this.end_time;
+			Vector2 variance = this.to_size - this.from_size;
+			variance.x *= rate;
+			variance.y *= rate;
+			target_trans.sizeDelta = from_size + variance;
 		}
 	}
 
