@@ -16,8 +16,7 @@ namespace BrateLin
 
         public static float getAngleDeg(Vector3 tChanged)
         {
-            // 57.29578 is 180/π, which converts radians to degrees.
-            return getAngleRad(tChanged) * 57.29578f;
+            return getAngleRad(tChanged) * Mathf.Rad2Deg;
         }
 
         public static float getAngleRad(Vector3 tBefore, Vector3 tAfter)
