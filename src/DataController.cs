@@ -128,7 +128,7 @@ public class DataController
         byte[] uByteData = Convert.FromBase64String(tData);
 
         MD5 uMd5CryptoService = new MD5CryptoServiceProvider();
-        byte[] uByteKeys = (uMd5CryptoService).ComputeHash(Encoding.UTF8.GetBytes(tKey));
+        byte[] uByteKeys = uMd5CryptoService.ComputeHash(Encoding.UTF8.GetBytes(tKey));
 
         TripleDES uTripleDes = new TripleDESCryptoServiceProvider();
         uTripleDes.Key = uByteKeys;
@@ -193,7 +193,7 @@ public class DataController
         byte[] uByteData = Encoding.UTF8.GetBytes(tData);
 
         MD5 uMd5CryptoService = new MD5CryptoServiceProvider();
-        byte[] uByteKeys = (uMd5CryptoService).ComputeHash(Encoding.UTF8.GetBytes(tKey));
+        byte[] uByteKeys = uMd5CryptoService.ComputeHash(Encoding.UTF8.GetBytes(tKey));
 
         TripleDES uTripleDes = new TripleDESCryptoServiceProvider();
         uTripleDes.Key = uByteKeys;

@@ -432,7 +432,7 @@ public class PopUpResult : MonoBehaviour
     {
         ActionData tAction = uActionManager.addAction();
         tAction.addDelayTime(tDelayedTime);
-        tAction.addMoveFromTo(tTarget.gameObject, 0.3f, tAfterPosition + new Vector3(0, -30.0f), tAfterPosition);
+        tAction.addMoveFromTo(tTarget, 0.3f, tAfterPosition + new Vector3(0, -30.0f), tAfterPosition);
         tAction.onAction();
     }
 

@@ -61,7 +61,7 @@ public class StageTable : MonoBehaviour, ITableViewDataSource
         StageCell tCell = uTableView.GetReusableCell(uStageCellPrefab.reuseIdentifier) as StageCell;
         if (tCell == null)
         {
-            tCell = GameObject.Instantiate(uStageCellPrefab) as StageCell;
+            tCell = GameObject.Instantiate(uStageCellPrefab);
             tCell.name = "StageCell_" + getTableCellNumberAndIncrease(1);
             tCell.uStageTable = this;
             
